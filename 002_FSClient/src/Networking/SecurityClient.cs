@@ -37,7 +37,7 @@ namespace FSClient.Networking
 
         private void SendSecurityHash()
         {
-            Packet ToSend = new Packet(SClientType.Checksum);
+            Packet ToSend = new Packet(SClientType.SecurityHash);
             ToSend.WriteInt16(Properties.Settings.Default.Verification_Version);
             ToSend.WriteString(Hashing.GetMD5Hash(string.Format("{0}\\QUATEREL.exe", App.WorkingDirectory)));
             ToSend.WriteString(Hashing.GetSHA1Hash(string.Format("{0}\\QUATEREL.exe", App.WorkingDirectory)));

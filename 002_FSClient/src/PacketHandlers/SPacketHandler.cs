@@ -143,7 +143,7 @@ namespace FSClient.PacketHandlers
 
         private static void SendComputerInformation(SecurityClient ClientSocket)
         {
-            Packet SPacket = new Packet(SClientType.ComputerInfo);
+            Packet SPacket = new Packet(SClientType.ComputerInformation);
             SPacket.WriteString(ComputerIdentification.MacAddress());
             SPacket.WriteString(ComputerIdentification.UniqueID());
             ClientSocket.SendPacket(SPacket);
@@ -158,7 +158,7 @@ namespace FSClient.PacketHandlers
 
         private static void SendFileHashes(SecurityClient ClientSocket, FileCheck CFileCheck)
         {
-            Packet SPacket = new Packet(SClientType.FilesInfo);
+            Packet SPacket = new Packet(SClientType.FileHashes);
             for (int I = 0; I < CFileCheck.Files.Count; I++)
             {
                 string SFile = CFileCheck.Files[I];
