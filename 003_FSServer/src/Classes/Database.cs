@@ -10,6 +10,9 @@ namespace FSServer.Classes
     /// </summary>
     public class Database : IDisposable
     {
+        /// <summary>
+        /// Opens one connection at start, so that a wrong setting or a stopped server fails OnStart.
+        /// </summary>
         public Database()
         {
             using (MySqlConnection SConnection = Open())
