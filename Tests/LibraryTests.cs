@@ -21,6 +21,8 @@ namespace FSTests
             SPacket.WriteString("abc");
             SPacket.WriteInt32(2);
             SPacket.WriteString(new string('x', 300));
+            SPacket.WriteString("abcdef", 4);
+            SPacket.WriteInt32(3);
 
             Packet RPacket = new Packet(SPacket.ToByteArray());
             short SVersion; string SText; int SCount; string SLong;
@@ -33,11 +35,14 @@ namespace FSTests
             Assert.Equal("abc", SText);
             Assert.Equal(2, SCount);
 
-            // The one-byte length wraps: 300 bytes are written behind the prefix 44.
+            // A string over 255 bytes and a fixed field cut to its width leave the next field in place.
             Assert.True(RPacket.ReadString(out SLong));
-            Assert.Equal(new string('x', 44), SLong);
+            Assert.Equal(new string('x', 300), SLong);
+            Assert.True(RPacket.ReadString(out SText, 4));
+            Assert.Equal("abcd", SText);
+            Assert.True(RPacket.ReadInt32(out SCount));
+            Assert.Equal(3, SCount);
 
-            Assert.True(RPacket.Skip(256));
             Assert.False(RPacket.ReadInt32(out SCount));
             Assert.Equal(0, SCount);
             Assert.False(RPacket.ReadString(out SText));

@@ -143,24 +143,25 @@ namespace TelneVex.PacketLib
         }
 
         /// <summary>
-        /// The length prefix is a single byte, so strings over 255 UTF-8 bytes get a wrapped length
-        /// while every byte is still written. Example: 300 bytes gives prefix 44 followed by 300
-        /// bytes.
+        /// The length prefix is an Int32 of the UTF-8 byte count, so a long string such as a file
+        /// path keeps its full length.
         /// </summary>
         public void WriteString(string Value)
         {
             byte[] RawStr = Encoding.UTF8.GetBytes(Value);
-            WriteByte((byte)RawStr.Length);
+            WriteInt32(RawStr.Length);
             WriteBytes(RawStr);
         }
 
         /// <summary>
-        /// Pads with zeros up to Length; a longer string is written in full and not cut, so the
-        /// field then takes more than Length bytes.
+        /// Pads with zeros up to Length; a longer string is cut, so the field always takes Length
+        /// bytes.
         /// </summary>
         public void WriteString(string Value, int Length)
         {
             byte[] RawStr = Encoding.UTF8.GetBytes(Value);
+            if (RawStr.Length > Length)
+                Array.Resize(ref RawStr, Length);
             WriteBytes(RawStr);
             for (int I = 0; I < (Length - RawStr.Length); I++)
                 WriteByte(0);
@@ -362,17 +363,20 @@ namespace TelneVex.PacketLib
             Value = "";
 
             // Safety
-            if (Remaining < 1)
+            if (Remaining < 4)
                 return false;
 
-            byte TempLength;
+            int TempLength;
 
-            // This reads the one-byte length written by WriteString(string).
-            ReadByte(out TempLength);
+            // This reads the Int32 length written by WriteString(string).
+            ReadInt32(out TempLength);
 
-            // Safety2
+            // Safety2: step back over the length, so the position is unchanged
             if (Remaining < TempLength)
+            {
+                PacketStream.Seek(-4, SeekOrigin.Current);
                 return false;
+            }
 
             // Read string without length and null
             ReadString(out Value, TempLength);
