@@ -47,11 +47,9 @@ namespace FSClient
 
             PMain = Process.GetCurrentProcess();
 
-            int SID = PMain.Id;
-
             PHelper = new Process();
             PHelper.StartInfo.FileName = PMain.MainModule.FileName;
-            PHelper.StartInfo.Arguments = SID.ToString();
+            PHelper.StartInfo.Arguments = PMain.Id.ToString();
             PHelper.EnableRaisingEvents = true;
             PHelper.Exited += PHelper_Exited;
             PHelper.Start();
@@ -62,20 +60,13 @@ namespace FSClient
 
         void CTimer_Elapsed(object Sender, System.Timers.ElapsedEventArgs Args)
         {
-            List<Process> SPProces = (from Name in Process.GetProcesses()
-                                      where Name.ProcessName.ToLower().Contains("cheat")
-                                      select Name).ToList();
-            foreach (Process PProcess in SPProces)
+            List<Process> SProcesses = (from TempProcess in Process.GetProcesses()
+                                        where TempProcess.ProcessName.ToLower().Contains("cheat")
+                                        select TempProcess).ToList();
+            foreach (Process PProcess in SProcesses)
             {
                 try
                 {
-                    PProcess.Kill();
-                    PProcess.Kill();
-                    PProcess.Kill();
-                    PProcess.Kill();
-                    PProcess.Kill();
-                    PProcess.Kill();
-                    PProcess.Kill();
                     PProcess.Kill();
                 }
                 catch
@@ -136,8 +127,7 @@ namespace FSClient
 
         public static void Message(string Message, params object[] Args)
         {
-            string SMessage = string.Format(Message, Args);
-            MessageBox.Show(SMessage, "Norbetro Security", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            MessageBox.Show(string.Format(Message, Args), "Norbetro Security", MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
 
         public static void Close()

@@ -48,8 +48,8 @@ namespace FSClient
             }
             App.Token = Environment.GetCommandLineArgs()[2];
             App.SHandler = new SecurityHandler();
-            SecurityConnect SSConnect = new SecurityConnect(Properties.Settings.Default.SSocket_ConnectIP,
-                                           Properties.Settings.Default.SSocket_ConnectPort);
+            new SecurityConnect(Properties.Settings.Default.SSocket_ConnectIP,
+                                Properties.Settings.Default.SSocket_ConnectPort);
         }
 
         private void Window_MouseLeftButtonDown(object Sender, MouseButtonEventArgs Args)

@@ -30,7 +30,6 @@ namespace FSClient.Networking
             catch
             {
             }
-            return;
         }
 
         #endregion
@@ -60,7 +59,6 @@ namespace FSClient.Networking
                     ServerSocket.Close();
                     Close();
                 }
-                return;
             }
             catch
             {
@@ -88,7 +86,7 @@ namespace FSClient.Networking
             {
             }
         }
-    }
 
-    #endregion
+        #endregion
+    }
 }

@@ -34,7 +34,7 @@ namespace FSClient.Networking
 
         private void ProxyListener_ClientConnected(Socket ClientSocket)
         {
-            ProxyClient PClient = new ProxyClient(ClientSocket);
+            new ProxyClient(ClientSocket);
             Dispose();
         }
         #endregion

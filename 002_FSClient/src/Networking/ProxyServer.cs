@@ -23,7 +23,7 @@ namespace FSClient.Networking
         {
             ClientSocket = HandleSocket;
             Connect SConnect = new Connect(Properties.Settings.Default.PSocket_ConnectIP,
-                                           (int)Properties.Settings.Default.PSocket_ConnectPort);
+                                           Properties.Settings.Default.PSocket_ConnectPort);
             SConnect.ClientConnected += SConnect_ClientConnected;
             SConnect.OpenConnection();
         }
@@ -55,7 +55,8 @@ namespace FSClient.Networking
             try
             {
                 byte[] RBuffer = (byte[])Result.AsyncState;
-                int RSize = ServerSocket.EndReceive(Result); if (RSize > 0)
+                int RSize = ServerSocket.EndReceive(Result);
+                if (RSize > 0)
                 {
                     Array.Resize(ref RBuffer, RSize);
                     ClientSocket.Send(RBuffer);
@@ -66,7 +67,6 @@ namespace FSClient.Networking
                     ClientSocket.Close();
                     Close();
                 }
-                return;
             }
             catch
             {

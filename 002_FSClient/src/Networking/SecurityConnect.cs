@@ -40,7 +40,7 @@ namespace FSClient.Networking
 
         private void SecurityConnect_ClientConnected(Socket ConnectSocket)
         {
-            SecurityClient SClient = new SecurityClient(ConnectSocket);
+            new SecurityClient(ConnectSocket);
         }
 
         #endregion

@@ -62,22 +62,17 @@ namespace FSClient.PacketHandlers
         {
             FileCheck SFileCheck = new FileCheck();
             int SCount;
-            if (!ClientPacket.ReadInt32(out SCount))
-            {
-            }
+            ClientPacket.ReadInt32(out SCount);
             for (int I = 0; I < SCount; I++)
             {
                 string SPath;
-                if (!ClientPacket.ReadString(out SPath))
-                {
-                }
+                ClientPacket.ReadString(out SPath);
                 SFileCheck.Files.Add(SPath);
                 SFileCheck.Paths.Add(string.Format("{0}{1}", App.WorkingDirectory, SPath));
             }
 
-            foreach (string PPath in SFileCheck.Paths)
+            foreach (string SPath in SFileCheck.Paths)
             {
-                string SPath = PPath;
                 if (!File.Exists(SPath))
                 {
                     App.Message("{0} is missing from your client.", Path.GetFileName(SPath));
@@ -93,9 +88,7 @@ namespace FSClient.PacketHandlers
         public static void ReceiveModifiedFile(SecurityClient ClientSocket, Packet ClientPacket)
         {
             string SFile;
-            if (!ClientPacket.ReadString(out SFile))
-            {
-            }
+            ClientPacket.ReadString(out SFile);
             App.Message("{0} Has been modified.", Path.GetFileName(SFile));
             App.Close();
         }
@@ -112,7 +105,7 @@ namespace FSClient.PacketHandlers
             ClientSocket.Stay = true;
             ClientSocket.Disconnect();
 
-            ProxyListener PListener = new ProxyListener("127.0.0.1", Properties.Settings.Default.GamePort);
+            new ProxyListener("127.0.0.1", Properties.Settings.Default.GamePort);
             App.OpenGame = new System.Diagnostics.Process();
             System.Diagnostics.ProcessStartInfo PEArgs = new System.Diagnostics.ProcessStartInfo()
             {
@@ -122,7 +115,7 @@ namespace FSClient.PacketHandlers
 
             FileStream FS = File.Open("C:/Token.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
             StreamWriter Writer = new StreamWriter(FS);
-            Writer.WriteLine(FSClient.App.Token);
+            Writer.WriteLine(App.Token);
             Writer.Flush();
             Writer.Close();
             FS.Close();
@@ -132,7 +125,7 @@ namespace FSClient.PacketHandlers
             App.OpenGame.Exited += GameStart_Exited;
             App.OpenGame.StartInfo = PEArgs;
             App.OpenGame.Start();
-            Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => App.Instance.Hide()));
+            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)(() => App.Instance.Hide()));
 
         }
 
