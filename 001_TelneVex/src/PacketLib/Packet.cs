@@ -55,10 +55,8 @@ namespace TelneVex.PacketLib
         {
             PacketStream = new MemoryStream(Buffer);
             Reader = new BinaryReader(PacketStream);
-            byte THeader; ReadByte(out THeader);
-            byte TType; ReadByte(out TType);
-            Header = THeader;
-            Type = TType;
+            ReadByte(out Header);
+            ReadByte(out Type);
         }
 
         /// <summary>
@@ -437,7 +435,7 @@ namespace TelneVex.PacketLib
         }
         #endregion
 
-        #region Buffer conversation
+        #region Buffer conversion
         /// <summary>
         /// Returns every byte written, including the header and type.
         /// </summary>
