@@ -15,9 +15,7 @@ namespace FSServer.Classes
         /// </summary>
         public Database()
         {
-            using (MySqlConnection SConnection = Open())
-            {
-            }
+            Open().Dispose();
         }
 
         public bool IsHardwareBanned(string MacAddress, string UniqueID)

@@ -40,8 +40,8 @@ namespace FSServer.Networking
             Connect GConnect = new Connect(Settings.Default.GameServer_IP, Settings.Default.GameServer_Port);
             GConnect.ClientConnected += GameSocket =>
             {
-                ProxyClient ToGame = new ProxyClient(ClientSocket, GameSocket);
-                ProxyClient ToClient = new ProxyClient(GameSocket, ClientSocket);
+                new ProxyClient(ClientSocket, GameSocket);
+                new ProxyClient(GameSocket, ClientSocket);
             };
             GConnect.SocketException += Error => ClientSocket.Close();
             GConnect.OpenConnection();

@@ -33,7 +33,7 @@ namespace FSServer.Networking
 
         private void SecurityListener_ClientConnected(Socket ClientSocket)
         {
-            SecurityClient SClient = new SecurityClient(ClientSocket);
+            new SecurityClient(ClientSocket);
         }
 
         #endregion
